@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class VREnabler : MonoBehaviour {
+
+	public GvrViewer CB;
+	private int isVr;
+	// Use this for initialization
+
+	void Start()
+	{	
+		// A missing key reads as 0, so only a saved 1 turns VR on.
+		isVr = PlayerPrefs.GetInt ("Vrmode");
+
+		if (isVr == 1) 
+		{
+			CB.VRModeEnabled = true;
+		} 
+		else 
+		{
+			CB.VRModeEnabled = false;
+		}
+
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+
+	
+	}
+}
