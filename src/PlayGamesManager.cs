@@ -13,12 +13,12 @@ public class PlayGamesManager : MonoBehaviour {
 	private static PlayGamesManager _instance;
 	[HideInInspector]public bool login;
 
-	[HideInInspector]private string leaderboard_id = "YOUR_LEADERBOARD_ID";
-	[HideInInspector]public string one_aid = "YOUR_ACHIEVEMENT_ID_1";
-	[HideInInspector]public string two_aid = "YOUR_ACHIEVEMENT_ID_2";
-	[HideInInspector]public string three_aid = "YOUR_ACHIEVEMENT_ID_3";
-	[HideInInspector]public string four_aid = "YOUR_ACHIEVEMENT_ID_4";
-	[HideInInspector]public string five_aid = "YOUR_ACHIEVEMENT_ID_5";
+	[HideInInspector]private string leaderboard_id = GPGlib.leaderboard_highscore;
+	[HideInInspector]public string one_aid = GPGlib.achievement_proffesional_pilot;
+	[HideInInspector]public string two_aid = GPGlib.achievement_beginner_pilot;
+	[HideInInspector]public string three_aid = GPGlib.achievement_fighter_pilot;
+	[HideInInspector]public string four_aid = GPGlib.achievement_newbie_pilot;
+	[HideInInspector]public string five_aid = GPGlib.achievement_space_guardian;
 	
 	/// <summary>
 	/// Finds the scene instance on first access and caches it; returns null if the scene has none.
@@ -135,15 +135,15 @@ public class PlayGamesManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sends the "Highscore" value before opening the board. When not signed in it authenticates
-	/// first and opens the board whatever the result.
+	/// Sends the "highscore" value that GameManager saves before opening the board. When not signed
+	/// in it authenticates first and opens the board whatever the result.
 	/// </summary>
 	public void ShowLeaderboard()
 	{
 		
 		if( PlayGamesPlatform.Instance.IsAuthenticated() )
 		{
-			Social.ReportScore (PlayerPrefs.GetInt("Highscore"), leaderboard_id, (bool success) => {
+			Social.ReportScore (PlayerPrefs.GetInt("highscore"), leaderboard_id, (bool success) => {
 				
 			});
 			PlayGamesPlatform.Instance.ShowLeaderboardUI( leaderboard_id );
@@ -151,7 +151,7 @@ public class PlayGamesManager : MonoBehaviour {
 		else
 		{
 			Social.localUser.Authenticate( (bool success) => {
-				Social.ReportScore (PlayerPrefs.GetInt("Highscore"), leaderboard_id, (bool anu) => {
+				Social.ReportScore (PlayerPrefs.GetInt("highscore"), leaderboard_id, (bool anu) => {
 					
 				});
 				PlayGamesPlatform.Instance.ShowLeaderboardUI( leaderboard_id );
