@@ -63,8 +63,8 @@ public class AIScript2 : MonoBehaviour {
 			fire = false;
 		}
 
-		// After the player dies each ship switches once to wander only; the local dead flag keeps
-		// this from repeating.
+		// After the player dies each ship switches once to wander only, and RandomState stops so that
+		// it stays so; the local dead flag keeps this from repeating.
 		if (GM.dead == true && dead == false) {
 			UnitySteer.Behaviors.SteerForWander	SFW = GetComponent<UnitySteer.Behaviors.SteerForWander>();
 			UnitySteer.Behaviors.SteerForCharacterEvasion SFE = GetComponent<UnitySteer.Behaviors.SteerForCharacterEvasion>();
@@ -72,6 +72,7 @@ public class AIScript2 : MonoBehaviour {
 			SFW.enabled = true;
 			SFE.enabled = false;
 			SFP.enabled = false;
+			StopCoroutine ("RandomState");
 			dead = true;
 		}
 	}
