@@ -50,9 +50,9 @@ public class AIScript2 : MonoBehaviour {
 		}
 		marker.transform.LookAt (player);
 		rotationDetector.transform.LookAt (player.position);
-		// Gap between the two Euler-angle triples, in degrees. Firing needs it at most
+		// Angle between the ship's rotation and the detector's, in degrees. Firing needs it at most
 		// distRotation (15 by default) and the player within distance.
-		distRot = Vector3.Distance (transform.eulerAngles, rotationDetector.eulerAngles);
+		distRot = Quaternion.Angle (transform.rotation, rotationDetector.rotation);
 		dist = Vector3.Distance (transform.position, player.position);
 		if (dist <= distance && distRot <= distRotation && GM.dead == false) {
 			bulletPos1.rotation = rotationDetector.transform.rotation;

@@ -40,7 +40,7 @@ public class FPSvr : MonoBehaviour {
 				framesTime = 0;
 			}
 		} 
-		else {
+		else if (text != null) {
 			text.text = string.Empty;
 		}
 	}

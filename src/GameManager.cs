@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour {
 
 	void SpawnAsteroid () {
 		for (int i = 0; i < randomMap.Count; i++) {
-			for (int j = 0; j < Random.Range (randomMap [i].MinQuantity, randomMap [i].MaxQuantity + 1); j++) {
+			for (int j = 0, count = Random.Range (randomMap [i].MinQuantity, randomMap [i].MaxQuantity + 1); j < count; j++) {
 				Vector3 pos;
 				float radiusObject = randomMap [i].MapObjectPrefab.GetComponent<UnitySteer.Behaviors.DetectableObject> ().Radius;
 				while (true) {

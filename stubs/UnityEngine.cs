@@ -59,6 +59,8 @@ namespace UnityEngine {
 
 		public static Quaternion Euler (Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
+		public static float Angle (Quaternion a, Quaternion b) => Degrees(2 * Math.Acos(Math.Min(1, Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w))));
+
 		/// <summary>The old API: the angles are in radians.</summary>
 		public static Quaternion EulerAngles (Vector3 euler) => Euler(euler * (180 / (float)Math.PI));
 

@@ -148,6 +148,12 @@ public class GameTests {
 		Run(0.1f);
 		Assert.Equal(4, Bullets);
 
+		var wrapped = Ship(-10, 0).transform;
+		wrapped.position = new Vector3(0.1f, 0, -10);
+		wrapped.Rotate(0, 1, 0);
+		Run(0.3f);
+		Assert.Equal(2, Bullets);
+
 		foreach (var (position, lookAt, dead) in new[] { (30, 0, false), (10, 20, false), (10, 0, true) }) {
 			Ship(position, lookAt);
 			GameManager.instance.dead = dead;
