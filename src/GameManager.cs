@@ -115,11 +115,10 @@ public class GameManager : MonoBehaviour {
 			for (int i = 0; i < levelList[currentLevel].enemyMax; i++) {
 				int index = Random.Range (0, levelList [currentLevel].enemy.Length);
 				Vector3 pos;
-				// This local radius hides the field; this.radius is the size of the spawn cube.
-				float radius = levelList [currentLevel].enemy [index].GetComponent<UnitySteer.Behaviors.AutonomousVehicle> ().Radius;
+				float radiusEnemy = levelList [currentLevel].enemy [index].GetComponent<UnitySteer.Behaviors.AutonomousVehicle> ().Radius;
 				while (true) {
-					pos = new Vector3(transform.position.x + Random.Range(-this.radius/2, this.radius/2), transform.position.y + Random.Range(-this.radius/2, this.radius/2), transform.position.z + Random.Range(-this.radius/2, this.radius/2));
-					bool collided = Physics.CheckSphere(pos, radius * 1);
+					pos = new Vector3(transform.position.x + Random.Range(-radius/2, radius/2), transform.position.y + Random.Range(-radius/2, radius/2), transform.position.z + Random.Range(-radius/2, radius/2));
+					bool collided = Physics.CheckSphere(pos, radiusEnemy);
 					if (!collided)
 						break;
 				}
