@@ -11,10 +11,8 @@ public class MenuController : MonoBehaviour {
 	GameManager GM;
 	void Start() {
 		GM = GameManager.instance;
-		int a;
 		// A missing key reads as 0, so only a stored 1 selects the joystick.
-		a = PlayerPrefs.GetInt ("Joystick");
-		if (a == 1) {
+		if (PlayerPrefs.GetInt ("Joystick") == 1) {
 			withJoystick = true;
 		} else {
 			withJoystick = false;

@@ -3,15 +3,12 @@ using UnityEngine;
 public class VREnabler : MonoBehaviour {
 
 	public GvrViewer CB;
-	private int isVr;
 	// Use this for initialization
 
 	void Start()
 	{	
 		// A missing key reads as 0, so only a saved 1 turns VR on.
-		isVr = PlayerPrefs.GetInt ("Vrmode");
-
-		if (isVr == 1) 
+		if (PlayerPrefs.GetInt ("Vrmode") == 1) 
 		{
 			CB.VRModeEnabled = true;
 		} 
