@@ -151,7 +151,7 @@ public class PlayGamesManager : MonoBehaviour {
 		else
 		{
 			Social.localUser.Authenticate( (bool success) => {
-				Social.ReportScore (PlayerPrefs.GetInt("highscore"), leaderboard_id, (bool anu) => {
+				Social.ReportScore (PlayerPrefs.GetInt("highscore"), leaderboard_id, (bool reported) => {
 					
 				});
 				PlayGamesPlatform.Instance.ShowLeaderboardUI( leaderboard_id );
