@@ -10,7 +10,6 @@ public class MenuScript : MonoBehaviour {
 	public GameObject hideShowObject;
 	public GameObject hideShowObject2;
 	public Canvas canvasShowHide;
-	private PlayGamesManager PG;
 
 	void Start () {
 		// Only the object named "splash" runs the two-second timer into gameplay.
@@ -54,13 +53,11 @@ public class MenuScript : MonoBehaviour {
 	}
 
 	public void ShowLeaderboard () {
-		PG = PlayGamesManager.instance;
-		PG.ShowLeaderboard ();
+		PlayGamesManager.instance.ShowLeaderboard ();
 	}
 
 	public void ShowAcv () {
-		PG = PlayGamesManager.instance;
-		PG.ShowAcv ();
+		PlayGamesManager.instance.ShowAcv ();
 	}
 
 	public IEnumerator Splash () {
