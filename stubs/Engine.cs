@@ -14,6 +14,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<GameObject> doomed = new List<GameObject>();
 		internal static readonly List<Routine> routines = new List<Routine>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static string sceneToLoad, activeScene;
 		internal static bool loading, quit;
 		internal static double now;
@@ -52,7 +53,10 @@ namespace UnityEngine {
 
 		/// <summary>Calls a method by name, private or not, if the script has it.</summary>
 		internal static object Call (object target, string name, params object[] args) {
-			var method = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var key = (target.GetType(), name);
+			if (!methods.TryGetValue(key, out var method)) {
+				methods[key] = method = key.Item1.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			}
 			try {
 				return method?.Invoke(target, args);
 			} catch (TargetInvocationException e) {
